@@ -1,0 +1,7 @@
+namespace L._valmeVo
+{
+    public class L52AbpConsts
+    {
+        public const string LocalizationSourceName = "L52Abp";
+    }
+}
