@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Abp;
 using Abp.Domain.Entities;
@@ -49,7 +51,7 @@ namespace L._valmeVo.Domain
         /// <summary>
         ///批量创建实体
         /// </summary>
-        public async Task Create(System.Collections.Generic.IEnumerable<TEntity> entities,
+        public async Task Create(IEnumerable<TEntity> entities,
             bool createAndGetId = false)
         {
             foreach (TEntity entity in entities)
@@ -64,7 +66,7 @@ namespace L._valmeVo.Domain
         /// <summary>
         /// 批量更新实体
         /// </summary>
-        public virtual async Task Update(System.Collections.Generic.IEnumerable<TEntity> entities)
+        public virtual async Task Update(IEnumerable<TEntity> entities)
         {
             foreach (TEntity entity in entities)
                 await Update(entity);
@@ -78,7 +80,7 @@ namespace L._valmeVo.Domain
         /// <summary>
         /// 批量删除实体
         /// </summary>
-        public virtual async Task Delete(System.Collections.Generic.List<TPrimaryKey> idList)
+        public virtual async Task Delete(List<TPrimaryKey> idList)
         {
             if (idList != null && idList.Count > 0)
             {
@@ -89,7 +91,7 @@ namespace L._valmeVo.Domain
         /// <summary>
         /// 根据条件表达式删除实体
         /// </summary>
-        public async Task Delete(System.Linq.Expressions.Expression<Func<TEntity, bool>> predicate)
+        public async Task Delete(Expression<Func<TEntity, bool>> predicate)
         {
             await EntityRepo.DeleteAsync(predicate);
         }
@@ -112,7 +114,7 @@ namespace L._valmeVo.Domain
         /// <summary>
         /// 根据Id批量创建实体或更新实体
         /// </summary>
-        public async Task CreateOrUpdate(System.Collections.Generic.IEnumerable<TEntity> entities)
+        public async Task CreateOrUpdate(IEnumerable<TEntity> entities)
         {
             foreach (TEntity entity in entities)
                 await EntityRepo.InsertOrUpdateAsync(entity);
